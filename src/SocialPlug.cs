@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SocialPlug : MonoBehaviour
+{
+
+	private bool isProcessing;
+	private const string Address = "http://twitter.com/intent/tweet";
+
+	private string AndroidBundleID = "com.garnoro.physicsdrop.gravity";
+	private string iTunesIDNumber = "1154046920";
+	private string AppName = "Physics Drop Gravity";
+
+	public void Start() {
+		GameObject countDown = GameObject.Find("isCountDown");
+		if (countDown != null) {
+			AndroidBundleID = "com.garnoro.physicsdrop.countdown";
+			AppName = "Physics Drop Countdown";
+		}
+	}
+
+	public void ShareButton()
+	{
+		
+		if (!isProcessing)
+		StartCoroutine(ShareScreenshot());
+	}
+
+	public IEnumerator ShareScreenshot()
+	
+		
+	{
+		
+		isProcessing = true;
+		
+		yield return new WaitForEndOfFrame();
+		if (!Application.isEditor) { 
+			AndroidJavaClass intentClass2 = new AndroidJavaClass ("android.content.Intent");
+			
+			AndroidJavaObject intentObject2 = new AndroidJavaObject ("android.content.Intent");
+			
+			intentObject2.Call<AndroidJavaObject> ("setAction", intentClass2.GetStatic<string> ("ACTION_SEND"));
+			
+			intentObject2.Call<AndroidJavaObject> ("putExtra", intentClass2.GetStatic<string> ("EXTRA_TEXT"), "You should try '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID);
+			intentObject2.Call<AndroidJavaObject> ("setType", "image/jpeg");
+			AndroidJavaClass unity2 = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity2 = unity2.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity2.Call ("startActivity", intentObject2);
+		
+		} 
+		isProcessing = false;
+		
+	}
+
+	public void Sharetweet()
+	{
+		Application.OpenURL(
+			"http://twitter.com/intent/tweet?text="	+ 
+			WWW.EscapeURL("Come check out '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID) 	+ 
+			"&amp;url="                            	+ 
+			WWW.EscapeURL("\t")	+ 
+			"&amp;related="                       	+ 	
+			WWW.EscapeURL("\t")	+ 	                 	
+			"&amp;lang="                           	+ 
+			WWW.EscapeURL("en"));
+	}
+
+	public void RateButton()
+	{
+		Application.OpenURL("market://details?id="+AndroidBundleID);
+	}
+
+
+}
