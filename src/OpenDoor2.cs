@@ -1,0 +1,2 @@
+public class OpenDoor2 : OpenDoor {
+}
