@@ -136,6 +136,7 @@ public class JobTests {
 		skip.ClosePanel ();
 		Assert.False (skip.panel.activeInHierarchy || skip.errorPanel.activeInHierarchy);
 		skip.ShowVideo ();
+		Assert.True (skip.loadingPanel.activeInHierarchy);
 		Frame.Play ();
 		Assert.True (!skip.loadingPanel.activeInHierarchy && skip.errorPanel.activeInHierarchy);
 		Fyber.RewardedVideo.available = true;
