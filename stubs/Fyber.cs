@@ -5,7 +5,7 @@ using System.Collections;
 
 namespace Fyber {
 	public static class RewardedVideo {
-		public static bool available, watchedToEnd = true;
+		public static bool available;
 
 		// A coroutine: the network answers whether a video can be shown on a later frame.
 		public static IEnumerator Request (Action<bool> onAnswer) {
@@ -13,10 +13,10 @@ namespace Fyber {
 			onAnswer (available);
 		}
 
-		// Plays the video; onClosed is told whether it was watched to the end.
+		// Plays the video; onClosed is told whether it was watched to the end, as a video shown here always is.
 		public static void Show (Action<bool> onClosed) {
 			available = false;
-			onClosed (watchedToEnd);
+			onClosed (true);
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace UnityEngine {
 
 		public void StartCoroutine (IEnumerator routine) { Frame.Start (this, routine); }
 
-		internal bool live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal bool live { get { return enabled && gameObject.activeInHierarchy; } }
 
 		internal void Send (string message, params object[] args) {
 			MethodInfo m = GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
