@@ -44,7 +44,7 @@ public class SocialPlug : MonoBehaviour
 			intentObject2.Call<AndroidJavaObject> ("setAction", intentClass2.GetStatic<string> ("ACTION_SEND"));
 			
 			intentObject2.Call<AndroidJavaObject> ("putExtra", intentClass2.GetStatic<string> ("EXTRA_TEXT"), "You should try '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID);
-			intentObject2.Call<AndroidJavaObject> ("setType", "image/jpeg");
+			intentObject2.Call<AndroidJavaObject> ("setType", "text/plain");
 			AndroidJavaClass unity2 = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity2 = unity2.GetStatic<AndroidJavaObject>("currentActivity");
 			currentActivity2.Call ("startActivity", intentObject2);

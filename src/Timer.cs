@@ -41,6 +41,7 @@ public class Timer : MonoBehaviour {
 	private IEnumerator SetTimerText() {
 		while(true) {
 			seconds--;
+			textTimer.text = TimeSpan.FromSeconds (seconds).ToString ();
 			yield return new WaitForSecondsRealtime(1);
 			if (seconds == 0) {
 				textTimer.enabled = false;

@@ -157,7 +157,7 @@ public class JobTests {
 		social.ShareButton ();
 		Frame.Play ();
 		Assert.Matches (@"^startActivity\(android.content.Intent\{setAction\(android.intent.action.SEND\); putExtra\(android.intent.extra.TEXT, You should try '[\w ]+'"
-			+ @" on Google Play https://play.google.com/store/apps/details\?id=com\.garnoro\.\w+\.gravity\); setType\(image/jpeg\)\}\)$", Assert.Single (activity.calls));
+			+ @" on Google Play https://play.google.com/store/apps/details\?id=com\.garnoro\.\w+\.gravity\); setType\(text/plain\)\}\)$", Assert.Single (activity.calls));
 	}
 
 	[Fact]
@@ -280,6 +280,7 @@ public class JobTests {
 	public void TimerWaitsThenLoadsTheLevelList () {
 		Timer timer = StartTimer (2);
 		Assert.True (timer.textTimer.enabled && timer.playVideo.activeInHierarchy);
+		Assert.Matches (@"^00:00:0[012]$", timer.textTimer.text);
 		PlayUntilLevelList ();
 	}
 
