@@ -20,7 +20,7 @@ public class Timer : MonoBehaviour {
 		string timestampstr = PlayerPrefs.GetString ("last_play_timestamp", string.Empty);
 		long timestamp = timestampstr == string.Empty ? -1 : Convert.ToInt64(timestampstr);
 		int LevelsOpen = PlayerPrefs.GetInt ("LevelsOpen", 1);
-		seconds = timestamp - DateTime.Now.Ticks / 10000000;
+		seconds = timestamp - DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 		if (LevelsOpen >= 20 && LevelsOpen < Manager.NUM_LEVELS && timestamp != -1) {
 			if (seconds <= 0) {
 				PlayerPrefs.SetString("last_play_timestamp", string.Empty);
