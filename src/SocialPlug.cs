@@ -37,17 +37,17 @@ public class SocialPlug : MonoBehaviour
 		
 		yield return new WaitForEndOfFrame();
 		if (!Application.isEditor) { 
-			AndroidJavaClass intentClass2 = new AndroidJavaClass ("android.content.Intent");
+			AndroidJavaClass intentClass = new AndroidJavaClass ("android.content.Intent");
 			
-			AndroidJavaObject intentObject2 = new AndroidJavaObject ("android.content.Intent");
+			AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
 			
-			intentObject2.Call<AndroidJavaObject> ("setAction", intentClass2.GetStatic<string> ("ACTION_SEND"));
+			intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));
 			
-			intentObject2.Call<AndroidJavaObject> ("putExtra", intentClass2.GetStatic<string> ("EXTRA_TEXT"), "You should try '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID);
-			intentObject2.Call<AndroidJavaObject> ("setType", "text/plain");
-			AndroidJavaClass unity2 = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject currentActivity2 = unity2.GetStatic<AndroidJavaObject>("currentActivity");
-			currentActivity2.Call ("startActivity", intentObject2);
+			intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), "You should try '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID);
+			intentObject.Call<AndroidJavaObject> ("setType", "text/plain");
+			AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call ("startActivity", intentObject);
 		
 		} 
 		isProcessing = false;
