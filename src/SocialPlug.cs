@@ -57,7 +57,7 @@ public class SocialPlug : MonoBehaviour
 	public void Sharetweet()
 	{
 		Application.OpenURL(
-			"http://twitter.com/intent/tweet?text="	+ 
+			Address + "?text="	+ 
 			WWW.EscapeURL("Come check out '" + AppName + "' on Google Play https://play.google.com/store/apps/details?id=" + AndroidBundleID) 	+ 
 			"&amp;url="                            	+ 
 			WWW.EscapeURL("\t")	+ 
