@@ -25,10 +25,10 @@ public class SocialPlug : MonoBehaviour
 	{
 		
 		if (!isProcessing)
-		StartCoroutine(ShareScreenshot());
+		StartCoroutine(ShareText());
 	}
 
-	public IEnumerator ShareScreenshot()
+	public IEnumerator ShareText()
 	
 		
 	{
