@@ -22,8 +22,7 @@ public class TouchableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 		foreach (GameObject b in onceButtons) { 
 			TouchableButton button = b.GetComponent <TouchableButton> ();
 			if (button.isPressed) {
-				GameObject[] doors = button.doors;
-				foreach (GameObject d in doors) {
+				foreach (GameObject d in button.doors) {
 					d.GetComponent<OpenDoor>().CloseTheDoor();
 				}
 			}
