@@ -39,7 +39,7 @@ public class Switch : MonoBehaviour {
 						return;
 				this.gameObject.GetComponent<SpriteRenderer> ().enabled = true;
 				if (changeColor) {
-						mainCamera.backgroundColor = new Color (1f, 1f, 1f);
+						mainCamera.backgroundColor = Color.white;
 				}
 				foreach (GameObject w in walls) {
 						w.GetComponent<SpriteRenderer> ().enabled = false;

@@ -33,7 +33,7 @@ public class Switch2 : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 	
 	public void OnPointerUp(PointerEventData eventData){
 		if (changeColor) {
-			mainCamera.backgroundColor = new Color (1f, 1f, 1f);
+			mainCamera.backgroundColor = Color.white;
 		}
 		foreach (GameObject w in walls) {
 			w.GetComponent<SpriteRenderer>().enabled = false;

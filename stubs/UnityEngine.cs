@@ -150,6 +150,7 @@ namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
 		public Color (float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
+		public static Color white { get { return new Color (1f, 1f, 1f); } }
 	}
 
 	public class SpriteRenderer : Behaviour { }
